@@ -1,0 +1,39 @@
+using HarmonyLib;
+using Steamworks;
+using ValheimNetworkOptimizer.ValheimClasses;
+
+
+namespace ValheimNetworkOptimizer.ValheimClasses
+{
+    class VNOZnet
+    {
+        [HarmonyPatch(typeof(ZNet), "Awake")]
+        internal class BufferPatch
+        {
+            /// <summary>
+            /// Harmony fills ___m_isServer from the private ZNet field m_isServer after Awake has
+            /// set it.
+            /// </summary>
+            static void Postfix(ref bool ___m_isServer)
+            {
+                if (ValheimNetworkOptimizer.ZendeLix.Yella.VNOACTIVE) { 
+                    if (___m_isServer)
+                    {
+                        VNOLog.LogInfo(" Registering Server With VNO ");
+                        ValheimNetworkOptimizer.ZendeLix.Yella.AmIAServer = true;
+                        // The side counts as known only from this point, and the socket patch
+                        // waits for it.
+                        ValheimNetworkOptimizer.ZendeLix.Yella.AmIAServerBeenSet = true;
+                    }
+                    else
+                    {
+                        VNOLog.LogInfo(" Registering Client with VNO ");
+                        ValheimNetworkOptimizer.ZendeLix.Yella.AmIAServer = false;
+                        ValheimNetworkOptimizer.ZendeLix.Yella.AmIAServerBeenSet = true;
+                    }
+                }
+            }
+        }
+
+    }
+}
