@@ -60,7 +60,6 @@ namespace ValheimNetworkOptimizer.ValheimClasses
                 // registrations skip patching.
                 ValheimNetworkOptimizer.ZendeLix.Yella.VNOACTIVE = false;
                 VNOLog.LogInfo(" VNO Deactivated ");
-                VNOLog.LogInfo(" ... Server Network Patch Complete");
             }
         }
         /// <summary>
@@ -75,6 +74,7 @@ namespace ValheimNetworkOptimizer.ValheimClasses
                 SteamGameServerNetworkingUtils.SetConfigValue(ESteamNetworkingConfigValue.k_ESteamNetworkingConfig_SendBufferSize, ESteamNetworkingConfigScope.k_ESteamNetworkingConfig_Global, IntPtr.Zero, ESteamNetworkingConfigDataType.k_ESteamNetworkingConfig_Int32, gchvno.AddrOfPinnedObject());
                 SteamGameServerNetworkingUtils.SetConfigValue(ESteamNetworkingConfigValue.k_ESteamNetworkingConfig_SendRateMax, ESteamNetworkingConfigScope.k_ESteamNetworkingConfig_Global, IntPtr.Zero, ESteamNetworkingConfigDataType.k_ESteamNetworkingConfig_Int32, gchvno.AddrOfPinnedObject());
                 gchvno.Free();
+                VNOLog.LogInfo(" ... Server Network Patch Complete");
             }
             catch
             {
