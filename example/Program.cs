@@ -1,13 +1,11 @@
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using Steamworks;
 
 namespace ValheimNetworkOptimizer.Example
 {
     /// <summary>
-    /// Does the host's part for one side: starts Steam, loads the plug-in as BepInEx does, runs ZNet's Awake
-    /// as Unity does, opens a socket as the game does, then prints the config values that Steam holds.
+    /// Does the host's part for one side, then prints the config values that Steam holds.
     /// </summary>
     internal class Program
     {
@@ -31,9 +29,9 @@ namespace ValheimNetworkOptimizer.Example
             return 0;
         }
 
-        private static void PrintConfigValues(string api, IReadOnlyDictionary<ESteamNetworkingConfigValue, int> configValues)
+        private static void PrintConfigValues(string api, SteamSide configValues)
         {
-            foreach (KeyValuePair<ESteamNetworkingConfigValue, int> configValue in configValues)
+            foreach (var configValue in configValues)
                 Console.WriteLine(api + ": " + configValue.Key + " = " + configValue.Value);
         }
     }

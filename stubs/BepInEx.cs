@@ -1,12 +1,8 @@
-// Stand-in for BepInEx, the plug-in loader that can't run here: only the members that the plug-in uses.
-// BaseUnityPlugin is a plain class, and its Logger writes to standard output.
+// Stand-in for BepInEx, the plug-in loader, which can't run here: only what the plug-in uses.
 using System;
 
 namespace BepInEx
 {
-    /// <summary>
-    /// Marks a plug-in class; its name names the plug-in's log source.
-    /// </summary>
     [AttributeUsage(AttributeTargets.Class)]
     public class BepInPlugin : Attribute
     {
@@ -19,14 +15,13 @@ namespace BepInEx
     }
 
     /// <summary>
-    /// Base of a plug-in, created by the loader, which then calls the plug-in's Awake.
+    /// A plug-in, whose Logger is named after its BepInPlugin name.
     /// </summary>
     public abstract class BaseUnityPlugin
     {
         protected BaseUnityPlugin()
         {
-            BepInPlugin plugin = (BepInPlugin)Attribute.GetCustomAttribute(this.GetType(), typeof(BepInPlugin));
-            this.Logger = new BepInEx.Logging.ManualLogSource(plugin.Name);
+            this.Logger = new BepInEx.Logging.ManualLogSource(((BepInPlugin)Attribute.GetCustomAttribute(this.GetType(), typeof(BepInPlugin))).Name);
         }
 
         protected BepInEx.Logging.ManualLogSource Logger { get; }
@@ -40,16 +35,16 @@ namespace BepInEx.Logging
     /// </summary>
     public class ManualLogSource
     {
+        private readonly string sourceName;
+
         public ManualLogSource(string sourceName)
         {
-            this.SourceName = sourceName;
+            this.sourceName = sourceName;
         }
-
-        public string SourceName { get; }
 
         public void LogInfo(object data)
         {
-            System.Console.WriteLine("[Info : " + this.SourceName + "] " + data);
+            System.Console.WriteLine("[Info : " + this.sourceName + "] " + data);
         }
     }
 }

@@ -1,20 +1,18 @@
 // Stand-in for the game's own classes, which can't run here: only what the plug-in patches and the host's part calls.
 using System.Runtime.CompilerServices;
 
-/// <summary>
-/// The game's network manager. Unity calls its private Awake, which records whether this game
-/// hosts the world. Not inlined, so that a patch on it runs.
-/// </summary>
 public class ZNet
 {
     /// <summary>
-    /// Whether this game hosts the world (a dedicated server or a player hosting); the host's part
-    /// sets it before Awake runs.
+    /// Whether this game hosts the world; the host's part sets it before Unity calls Awake.
     /// </summary>
     public static bool HostsWorld { get; set; }
 
     private bool m_isServer;
 
+    /// <summary>
+    /// Called by Unity; not inlined, so that its patch runs, as is RegisterGlobalCallbacks.
+    /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void Awake()
     {
@@ -22,9 +20,6 @@ public class ZNet
     }
 }
 
-/// <summary>
-/// A Steam socket; opening one registers the game's Steam callbacks.
-/// </summary>
 public class ZSteamSocket
 {
     public ZSteamSocket()
@@ -32,9 +27,6 @@ public class ZSteamSocket
         ZSteamSocket.RegisterGlobalCallbacks();
     }
 
-    /// <summary>
-    /// Registers nothing here; not inlined, so that a patch on it runs.
-    /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static void RegisterGlobalCallbacks()
     {

@@ -1,6 +1,5 @@
 // Stand-in for Steamworks.NET, Steam's API, which can't run here: only what the plug-in and the host's part call.
-// Each side of Steam (client, game server) is started by its Init; until then its SetConfigValue throws, as Steamworks
-// does, and after it keeps the Int32 that it is handed per config value, for the host's part to read back.
+// A side's SetConfigValue throws until its Init starts it, as Steamworks does, then keeps the Int32 it is handed.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -9,36 +8,26 @@ namespace Steamworks
 {
     public enum ESteamNetworkingConfigValue
     {
-        k_ESteamNetworkingConfig_SendBufferSize,
-        k_ESteamNetworkingConfig_SendRateMax
+        k_ESteamNetworkingConfig_SendBufferSize, k_ESteamNetworkingConfig_SendRateMax
     }
 
-    public enum ESteamNetworkingConfigScope
-    {
-        k_ESteamNetworkingConfig_Global
-    }
+    public enum ESteamNetworkingConfigScope { k_ESteamNetworkingConfig_Global }
 
-    public enum ESteamNetworkingConfigDataType
-    {
-        k_ESteamNetworkingConfig_Int32
-    }
+    public enum ESteamNetworkingConfigDataType { k_ESteamNetworkingConfig_Int32 }
 
     /// <summary>
     /// The client API, which a player's game starts.
     /// </summary>
     public static class SteamAPI
     {
-        internal static readonly Steamworks.SteamSide Side = new Steamworks.SteamSide();
-
         public static bool Init()
         {
-            SteamAPI.Side.Started = true;
-            return true;
+            return SteamNetworkingUtils.ConfigValues.Start();
         }
 
         public static void Shutdown()
         {
-            SteamAPI.Side.Stop();
+            SteamNetworkingUtils.ConfigValues.Stop();
         }
     }
 
@@ -47,64 +36,60 @@ namespace Steamworks
     /// </summary>
     public static class GameServer
     {
-        internal static readonly Steamworks.SteamSide Side = new Steamworks.SteamSide();
-
         public static bool Init()
         {
-            GameServer.Side.Started = true;
-            return true;
+            return SteamGameServerNetworkingUtils.ConfigValues.Start();
         }
 
         public static void Shutdown()
         {
-            GameServer.Side.Stop();
+            SteamGameServerNetworkingUtils.ConfigValues.Stop();
         }
     }
 
     public static class SteamNetworkingUtils
     {
-        public static IReadOnlyDictionary<ESteamNetworkingConfigValue, int> ConfigValues => SteamAPI.Side.ConfigValues;
+        public static readonly Steamworks.SteamSide ConfigValues = new Steamworks.SteamSide();
 
         public static bool SetConfigValue(ESteamNetworkingConfigValue eValue, ESteamNetworkingConfigScope eScopeType, IntPtr scopeObj, ESteamNetworkingConfigDataType eDataType, IntPtr pArg)
         {
-            return SteamAPI.Side.SetConfigValue(eValue, pArg);
+            return SteamNetworkingUtils.ConfigValues.SetConfigValue(eValue, pArg);
         }
     }
 
     public static class SteamGameServerNetworkingUtils
     {
-        public static IReadOnlyDictionary<ESteamNetworkingConfigValue, int> ConfigValues => GameServer.Side.ConfigValues;
+        public static readonly Steamworks.SteamSide ConfigValues = new Steamworks.SteamSide();
 
         public static bool SetConfigValue(ESteamNetworkingConfigValue eValue, ESteamNetworkingConfigScope eScopeType, IntPtr scopeObj, ESteamNetworkingConfigDataType eDataType, IntPtr pArg)
         {
-            return GameServer.Side.SetConfigValue(eValue, pArg);
+            return SteamGameServerNetworkingUtils.ConfigValues.SetConfigValue(eValue, pArg);
         }
     }
 
     /// <summary>
-    /// One side of Steam: whether it was started, and the config values set on it.
+    /// One side of Steam: whether it is started, and the config values set on it.
     /// </summary>
-    internal class SteamSide
+    public class SteamSide : Dictionary<ESteamNetworkingConfigValue, int>
     {
-        private readonly Dictionary<ESteamNetworkingConfigValue, int> configValues = new Dictionary<ESteamNetworkingConfigValue, int>();
+        private bool started;
 
-        public bool Started { get; set; }
-
-        public IReadOnlyDictionary<ESteamNetworkingConfigValue, int> ConfigValues => this.configValues;
-
-        public void Stop()
+        internal bool Start()
         {
-            this.Started = false;
-            this.configValues.Clear();
+            return this.started = true;
         }
 
-        public bool SetConfigValue(ESteamNetworkingConfigValue eValue, IntPtr pArg)
+        internal void Stop()
         {
-            if (!this.Started)
-            {
+            this.started = false;
+            this.Clear();
+        }
+
+        internal bool SetConfigValue(ESteamNetworkingConfigValue eValue, IntPtr pArg)
+        {
+            if (!this.started)
                 throw new InvalidOperationException("Steamworks is not initialized.");
-            }
-            this.configValues[eValue] = Marshal.ReadInt32(pArg);
+            this[eValue] = Marshal.ReadInt32(pArg);
             return true;
         }
     }
