@@ -41,15 +41,13 @@ namespace ValheimNetworkOptimizer.ValheimClasses
 		
         internal static void ClientNetworkBufferFix(int vnoclntbffr)
         {
+            // The value is pinned so that its address stays fixed while Steam reads the Int32
+            // through the pointer.
+            GCHandle gchvno = GCHandle.Alloc(vnoclntbffr, GCHandleType.Pinned);
             try
             {
-                // The value is pinned so that its address stays fixed while Steam reads the Int32
-                // through the pointer.
-                GCHandle gchvno = GCHandle.Alloc(vnoclntbffr, GCHandleType.Pinned);
                 SteamNetworkingUtils.SetConfigValue(ESteamNetworkingConfigValue.k_ESteamNetworkingConfig_SendBufferSize, ESteamNetworkingConfigScope.k_ESteamNetworkingConfig_Global, IntPtr.Zero, ESteamNetworkingConfigDataType.k_ESteamNetworkingConfig_Int32, gchvno.AddrOfPinnedObject());
                 SteamNetworkingUtils.SetConfigValue(ESteamNetworkingConfigValue.k_ESteamNetworkingConfig_SendRateMax, ESteamNetworkingConfigScope.k_ESteamNetworkingConfig_Global, IntPtr.Zero, ESteamNetworkingConfigDataType.k_ESteamNetworkingConfig_Int32, gchvno.AddrOfPinnedObject());
-                // If either call throws, Free is skipped and the handle stays allocated.
-                gchvno.Free();
                 VNOLog.LogInfo(" ... Client Network Patch Complete");
             }
             catch
@@ -61,6 +59,10 @@ namespace ValheimNetworkOptimizer.ValheimClasses
                 ValheimNetworkOptimizer.ZendeLix.Yella.VNOACTIVE = false;
                 VNOLog.LogInfo(" VNO Deactivated ");
             }
+            finally
+            {
+                gchvno.Free();
+            }
         }
         /// <summary>
         /// This uses the game-server networking interface. Any exception here is treated as meaning
@@ -68,12 +70,11 @@ namespace ValheimNetworkOptimizer.ValheimClasses
         /// </summary>
         internal static void ServerNetworkBufferFix(int vnosrvrbffr)
         {
+            GCHandle gchvno = GCHandle.Alloc(vnosrvrbffr, GCHandleType.Pinned);
             try
             {
-                GCHandle gchvno = GCHandle.Alloc(vnosrvrbffr, GCHandleType.Pinned);
                 SteamGameServerNetworkingUtils.SetConfigValue(ESteamNetworkingConfigValue.k_ESteamNetworkingConfig_SendBufferSize, ESteamNetworkingConfigScope.k_ESteamNetworkingConfig_Global, IntPtr.Zero, ESteamNetworkingConfigDataType.k_ESteamNetworkingConfig_Int32, gchvno.AddrOfPinnedObject());
                 SteamGameServerNetworkingUtils.SetConfigValue(ESteamNetworkingConfigValue.k_ESteamNetworkingConfig_SendRateMax, ESteamNetworkingConfigScope.k_ESteamNetworkingConfig_Global, IntPtr.Zero, ESteamNetworkingConfigDataType.k_ESteamNetworkingConfig_Int32, gchvno.AddrOfPinnedObject());
-                gchvno.Free();
                 VNOLog.LogInfo(" ... Server Network Patch Complete");
             }
             catch
@@ -87,6 +88,10 @@ namespace ValheimNetworkOptimizer.ValheimClasses
                 ValheimNetworkOptimizer.ValheimClasses.VNOZSteamSockets.ClientNetworkBufferFix(614400);
 
 			}
+            finally
+            {
+                gchvno.Free();
+            }
         }
     }
 }
