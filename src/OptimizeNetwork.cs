@@ -14,7 +14,7 @@ namespace ValheimNetworkOptimizer
     public class OptimizeNetwork : BaseUnityPlugin
     {
         /// <summary>
-        /// Not read by the patches; the shared state lives in Yella.
+        /// Not read by the patches; the shared state lives in VNOState.
         /// </summary>
         public static bool amiaserver = true;
         internal void Awake()

@@ -24,9 +24,9 @@ namespace ValheimNetworkOptimizer.Tests
         public PluginTests()
         {
             Assert.NotNull(PluginTests.LoadLog);
-            Yella.AmIAServerBeenSet = false;
-            Yella.AmIAServer = true;
-            Yella.VNOACTIVE = true;
+            VNOState.AmIAServerBeenSet = false;
+            VNOState.AmIAServer = true;
+            VNOState.VNOACTIVE = true;
             SteamAPI.Shutdown();
             GameServer.Shutdown();
             Console.SetOut(this.log);
@@ -66,18 +66,18 @@ namespace ValheimNetworkOptimizer.Tests
         public void ZNetAwake_RecordsTheSide(bool hostsWorld, string line)
         {
             PluginTests.RunZNetAwake(hostsWorld);
-            Assert.Equal(hostsWorld, Yella.AmIAServer);
-            Assert.True(Yella.AmIAServerBeenSet);
+            Assert.Equal(hostsWorld, VNOState.AmIAServer);
+            Assert.True(VNOState.AmIAServerBeenSet);
             Assert.Contains(line, this.log.ToString());
         }
 
         [Fact]
         public void ZNetAwake_WhilePluginIsOff_RecordsNothing()
         {
-            Yella.VNOACTIVE = false;
+            VNOState.VNOACTIVE = false;
             PluginTests.RunZNetAwake(false);
-            Assert.True(Yella.AmIAServer);
-            Assert.False(Yella.AmIAServerBeenSet);
+            Assert.True(VNOState.AmIAServer);
+            Assert.False(VNOState.AmIAServerBeenSet);
         }
 
         [Fact]
@@ -106,7 +106,7 @@ namespace ValheimNetworkOptimizer.Tests
             SteamAPI.Init();
             PluginTests.RunZNetAwake(true);
             new ZSteamSocket();
-            Assert.False(Yella.AmIAServer);
+            Assert.False(VNOState.AmIAServer);
             PluginTests.AssertRaised(SteamNetworkingUtils.ConfigValues);
         }
 
@@ -115,7 +115,7 @@ namespace ValheimNetworkOptimizer.Tests
         {
             PluginTests.RunZNetAwake(false);
             new ZSteamSocket();
-            Assert.False(Yella.VNOACTIVE);
+            Assert.False(VNOState.VNOACTIVE);
             Assert.DoesNotContain(" ... Server Network Patch Complete", this.log.ToString());
             SteamAPI.Init();
             new ZSteamSocket();

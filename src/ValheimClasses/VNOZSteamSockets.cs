@@ -16,10 +16,10 @@ namespace ValheimNetworkOptimizer.ValheimClasses
 			/// has recorded whether this side is host or player.
 			/// </summary>
 			static void Postfix() {
-				if (ValheimNetworkOptimizer.ZendeLix.Yella.VNOACTIVE)
+				if (ValheimNetworkOptimizer.ZendeLix.VNOState.VNOACTIVE)
                 {
-					if (ValheimNetworkOptimizer.ZendeLix.Yella.AmIAServerBeenSet) { 
-                    if (ValheimNetworkOptimizer.ZendeLix.Yella.AmIAServer)
+					if (ValheimNetworkOptimizer.ZendeLix.VNOState.AmIAServerBeenSet) { 
+                    if (ValheimNetworkOptimizer.ZendeLix.VNOState.AmIAServer)
                     {
 						VNOLog.LogInfo(" Server Registered : Now Patching Network...");
                         // The same value of 614400 is used for both the send buffer size and the
@@ -56,7 +56,7 @@ namespace ValheimNetworkOptimizer.ValheimClasses
                 VNOLog.LogInfo(" CRITICAL ERROR : VNO is now shutting down to prevent potential dysyncronization ");
                 // A failed player patch turns the whole add-on off, so later callback
                 // registrations skip patching.
-                ValheimNetworkOptimizer.ZendeLix.Yella.VNOACTIVE = false;
+                ValheimNetworkOptimizer.ZendeLix.VNOState.VNOACTIVE = false;
                 VNOLog.LogInfo(" VNO Deactivated ");
             }
             finally
@@ -82,7 +82,7 @@ namespace ValheimNetworkOptimizer.ValheimClasses
                 VNOLog.LogInfo(" ... Server Network Patch Failed");
 				VNOLog.LogInfo(" Registration Error : Attempting Registration Re-allocation...");
                 // Sets the side to player so that later callbacks take the player path directly.
-                ValheimNetworkOptimizer.ZendeLix.Yella.AmIAServer = false;
+                ValheimNetworkOptimizer.ZendeLix.VNOState.AmIAServer = false;
 				VNOLog.LogInfo(" ... Success.");
                 VNOLog.LogInfo(" Client Registered : Now Patching Network...");
                 ValheimNetworkOptimizer.ValheimClasses.VNOZSteamSockets.ClientNetworkBufferFix(614400);

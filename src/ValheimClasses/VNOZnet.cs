@@ -16,20 +16,20 @@ namespace ValheimNetworkOptimizer.ValheimClasses
             /// </summary>
             static void Postfix(ref bool ___m_isServer)
             {
-                if (ValheimNetworkOptimizer.ZendeLix.Yella.VNOACTIVE) { 
+                if (ValheimNetworkOptimizer.ZendeLix.VNOState.VNOACTIVE) { 
                     if (___m_isServer)
                     {
                         VNOLog.LogInfo(" Registering Server With VNO ");
-                        ValheimNetworkOptimizer.ZendeLix.Yella.AmIAServer = true;
+                        ValheimNetworkOptimizer.ZendeLix.VNOState.AmIAServer = true;
                         // The side counts as known only from this point, and the socket patch
                         // waits for it.
-                        ValheimNetworkOptimizer.ZendeLix.Yella.AmIAServerBeenSet = true;
+                        ValheimNetworkOptimizer.ZendeLix.VNOState.AmIAServerBeenSet = true;
                     }
                     else
                     {
                         VNOLog.LogInfo(" Registering Client with VNO ");
-                        ValheimNetworkOptimizer.ZendeLix.Yella.AmIAServer = false;
-                        ValheimNetworkOptimizer.ZendeLix.Yella.AmIAServerBeenSet = true;
+                        ValheimNetworkOptimizer.ZendeLix.VNOState.AmIAServer = false;
+                        ValheimNetworkOptimizer.ZendeLix.VNOState.AmIAServerBeenSet = true;
                     }
                 }
             }

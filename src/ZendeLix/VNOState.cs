@@ -1,6 +1,6 @@
 namespace ValheimNetworkOptimizer.ZendeLix
 {
-    public class Yella
+    public class VNOState
     {
         /// <summary>
         /// AmIAServer defaults to host but is only used once this flag is true.
