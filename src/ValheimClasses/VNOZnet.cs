@@ -8,7 +8,7 @@ namespace ValheimNetworkOptimizer.ValheimClasses
     class VNOZnet
     {
         [HarmonyPatch(typeof(ZNet), "Awake")]
-        internal class BufferPatch
+        internal class RegistrationPatch
         {
             /// <summary>
             /// Harmony fills ___m_isServer from the private ZNet field m_isServer after Awake has
